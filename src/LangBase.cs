@@ -13,7 +13,7 @@ using UnityEngine;
 public class LangBase : MonoBehaviour {
 
 	private const string path = "Translations/Language_{0}";
-	private const string savePath = "Assets\\Resources\\Translations\\Language_{0}.xml";
+	private const string savePath = "Assets/Resources/Translations/Language_{0}.xml";
 
 	public LangCode currentLang;
 	public LanguagePackXML container;
@@ -24,7 +24,7 @@ public class LangBase : MonoBehaviour {
 		// names the same file savePath writes.
 		TextAsset asset = (TextAsset)Resources.Load(string.Format(path, currentLang.ToString()), typeof(TextAsset));
 		XmlSerializer serializer = new XmlSerializer(typeof(LanguagePackXML));
-		XmlReader xr = XmlReader.Create(new StringReader(Encoding.UTF8.GetString(asset.bytes)));
+		XmlReader xr = XmlReader.Create(new MemoryStream(asset.bytes));
 		container = (serializer.Deserialize(xr)) as LanguagePackXML;	
 		xr.Close();
 	}
@@ -85,7 +85,7 @@ public class LangBase : MonoBehaviour {
 			LangCode l = (LangCode)i;
 			TextAsset asset = (TextAsset)Resources.Load(string.Format(path, l.ToString()), typeof(TextAsset));
 			XmlSerializer serializer = new XmlSerializer(typeof(LanguagePackXML));
-			XmlReader xr = XmlReader.Create(new StringReader(Encoding.UTF8.GetString(asset.bytes)));
+			XmlReader xr = XmlReader.Create(new MemoryStream(asset.bytes));
 			xml[i] = (serializer.Deserialize(xr)) as LanguagePackXML;	
 			xr.Close();
 		}

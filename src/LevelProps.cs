@@ -58,10 +58,6 @@ public class LevelProps : MonoBehaviour {
         return -1;
     }
     
-    /// <summary>
-    /// materialsCount still holds the previous value while the loop runs, so materialsNums reflects
-    /// the old count; a second call after a material change is needed to refresh them all.
-    /// </summary>
     public void SetAutomaticly()
     {
         // Falls back to the first child; throws if there are no children.
@@ -71,13 +67,12 @@ public class LevelProps : MonoBehaviour {
         materials = model.GetComponent<MeshRenderer>().sharedMaterials;
         // The first shared material is taken as the main colour.
         mainColorNum = GetMaterialNumerInModel(materials[0]);
+        materialsCount = materials.Length;
         
         for(int i = 0; i < materialsCount; i++)
         {
             materialsNums[i] = GetMaterialNumerInModel(materials[i]);
         }
-        
-        materialsCount = materials.Length;
     }
     
     public void SetButtonColors()

@@ -239,7 +239,7 @@ public class Result : MonoBehaviour {
 		          .Prop("localPosition", new Vector3(0, -3.7f, 0))
 		          .Ease(EaseType.EaseOutExpo));
 
-		SoundManager.Instance.PlaySound(per >= percents[0] ? SoundType.AcceptedLevel : SoundType.GameOver);
+		SoundManager.Instance.PlaySound(per >= percents[0] ? SoundType.Win : SoundType.Lose);
 
 		if (per >= percents[0]) {
 			HOTween.To(MainController.Instance.buttonBack.transform, 1f, new TweenParms()
@@ -247,7 +247,7 @@ public class Result : MonoBehaviour {
 		           	.Ease(EaseType.EaseOutExpo));
 		}
 
-		AnalManager.Instance.LogEvent(EventCategory.Game, per >= percents[0] ? EventAction.LevelWin : EventAction.LevelLose, MainController.Instance.levelProps.levelName);
+		AnalManager.Instance.LogEvent(EventCategory.Game, per >= percents[0] ? EventAction.LevelPassed : EventAction.LevelLose, MainController.Instance.levelProps.levelName);
 	}
 
 	public void UpdateResult(int percent, int[] percs) {

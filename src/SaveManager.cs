@@ -156,7 +156,7 @@ public class SaveManager : MonoBehaviour {
 	}
 
 	public bool IsAskingDisable() {
-		return false;
+		return PlayerPrefs.GetInt(DISABLE_ASKING) == 1;
 	}
 	
 	public void SetAskingDisable() {

@@ -11,7 +11,12 @@ public class Scroll : MonoBehaviour {
 	private bool startScroll = false;
 	private const float oneRowValue = 0.41f;
 
+	void Start () {
+		lastPosY = scrollObject.childCount * oneRowValue;
+	}
+
 	void Update () {
+		Scrolling();
 	}
 
 	/// <summary>

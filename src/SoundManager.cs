@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Holoville.HOTween;
 
 public class SoundManager : MonoBehaviour {
 	
@@ -92,5 +93,6 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void MusicVolumeSmooth(bool plus) {
+		HOTween.To(musicSource, 1f, "volume", plus ? 1f : 0f);
 	}
 }
