@@ -18,7 +18,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour {
 	}
 
 	public void LogEvent (EventHitBuilder builder) {
-		Debug.Log("Analytics: event " + builder.category + " " + builder.action + " " + builder.label);
+		Debug.Log("Analytics: event " + builder.category + " " + builder.action + (builder.label == null ? "" : " " + builder.label));
 	}
 }
 
