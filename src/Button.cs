@@ -66,8 +66,10 @@ public class Button : MonoBehaviour {
 			SetTutorialFlag(TutorialFlagType.PushedAccept);
 			break;
 		case ButtonActionType.NextLevel:
+			int world = SaveManager.Instance.GetCurrentWorld(), current = SaveManager.Instance.GetCurrentLevel();
 			SaveManager.Instance.SetNextLevel();
-			NavigationManager.Instance.LoadLevel(SaveManager.Instance.IsCompletedAllLevels() ? "Main" : "Gameplay");
+			// With no next level, SetNextLevel leaves both as they were.
+			NavigationManager.Instance.LoadLevel(world == SaveManager.Instance.GetCurrentWorld() && current == SaveManager.Instance.GetCurrentLevel() ? "Main" : "Gameplay");
 			break;
 		case ButtonActionType.Restart:
 			NavigationManager.Instance.LoadLevel("Gameplay");

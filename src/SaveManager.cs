@@ -106,13 +106,13 @@ public class SaveManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Past the last level of a world, moves to level 1 of the next world with no upper bound on
-	/// the world number.
+	/// Past the last level of a world, moves to level 1 of the next world; after the last level of
+	/// the last world, the level and world stay.
 	/// </summary>
 	public void SetNextLevel() {
 		if (MainController.Instance._base.worlds[GetCurrentWorld() - 1].levels.Count > GetCurrentLevel()) {
 			SetCurrentLevel(GetCurrentLevel() + 1);
-		} else {
+		} else if (GetCurrentWorld() < MainController.Instance._base.worlds.Count) {
 			SetCurrentLevel(1);
 			SetCurrentWorld(GetCurrentWorld() + 1);
 		}

@@ -24,6 +24,22 @@ public class GameplayTests : GameTest {
 	}
 
 	[Fact]
+	public void NextOpensEachFollowingLevelAndAfterTheLastGoesToMain () {
+		string output = Play(Commands("click btn_no", "click btn_unlock", "click btn_play_1",
+			"click btn_start", Repeat("click btn_red", 8), "click btn_accept", "wait 8", "click btn_next",
+			"click btn_start", Repeat("click btn_green", 6), "click btn_change_part", Repeat("click btn_red", 5), Repeat("click btn_green", 3), "click btn_accept", "wait 8", "click btn_next",
+			"click btn_start", Repeat("click btn_blue", 7), "click btn_change_part", Repeat("click btn_red", 2), Repeat("click btn_green", 4), Repeat("click btn_blue", 9), "click btn_accept", "wait 8", "click btn_next",
+			"click btn_play_1"));
+
+		Assert.Equal(new[] { "[Ask]", "[Main]", "[Gameplay]", "[Main]", "[Gameplay]" }, output.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("[")).ToArray());
+		Assert.Contains("LevelPassed Leaf", output);
+		Assert.Contains("LevelPassed Sea", output);
+		Assert.DoesNotContain("Exception", output);
+		Assert.Equal(2, SaveManager.Instance.GetCurrentWorld());
+		Assert.Equal(1, SaveManager.Instance.GetCurrentLevel());
+	}
+
+	[Fact]
 	public void StarsFollowTheLevelThresholdsAndALostLevelShowsItsButtons () {
 		string lost = Play(gameplay, "click btn_start", "click btn_accept", "wait 5");
 		Assert.Contains("debug_percent: 0", lost);
