@@ -169,6 +169,7 @@ public static class Program {
 		model.AddComponent<MeshRenderer>().sharedMaterials = parts.Select((c, i) => new Material { name = name + i, color = c }).ToArray();
 		LevelProps level = root.AddComponent<LevelProps>();
 		level.SetAutomaticly();
+		level.distance = 0.2f;
 		if (parts.Length > 2) {
 			level.helpMaterialsCount = 1;
 			level.helpMaterialsFrom[0] = level.materials[0];

@@ -43,6 +43,8 @@ public class AdsManager : MonoBehaviour {
         string adUnitId = "unexpected_platform";
 #endif
 
+        if (interstitial != null)
+            interstitial.Destroy();
         // Create an interstitial.
         interstitial = new InterstitialAd(adUnitId);
         // Create an empty ad request.
@@ -91,6 +93,8 @@ public class AdsManager : MonoBehaviour {
 
     public void Show18()
     {
+        if (Debug.isDebugBuild) return;
+
         if (interstitial18.IsLoaded())
         {
             interstitial18.Show();

@@ -12,7 +12,10 @@ public class AnalManager : MonoBehaviour {
         if (Instance == null)
             Instance = this;
         else
+        {
             Destroy(this.gameObject);
+            return;
+        }
 
         // The session starts from a coroutine so that it can wait for the analytics instance,
         // which may not exist yet when this Start runs.

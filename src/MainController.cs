@@ -367,7 +367,7 @@ public class MainController : MonoBehaviour
 	{
 		// Each Accept moves the two models apart and enlarges them by per-level amounts, based on
 		// the current fields.
-		distance -= levelProps.distance;
+		distance += levelProps.distance;
 		smallScale += levelProps.scalePlus;
 		objTrue.transform.localPosition = new Vector3(distance, -0.1f, 0);
 		HOTween.To(obj.transform, 1f, new TweenParms().Prop("localPosition", new Vector3(-distance, -0.1f, 0)).Prop("localScale", new Vector3(smallScale, smallScale, smallScale)).Ease(EaseType.EaseOutSine));

@@ -39,7 +39,7 @@ public class SaveManager : MonoBehaviour {
 
 	void Update() {
 		// Test only
-		if (Input.GetKeyDown(KeyCode.Minus)) {
+		if (Input.GetKeyDown(KeyCode.Minus) && Application.isEditor) {
 			System.Type logEntries = System.Type.GetType("UnityEditorInternal.LogEntries,UnityEditor.dll");
 			System.Reflection.MethodInfo clearConsoleMethod = logEntries.GetMethod("Clear", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
 			clearConsoleMethod.Invoke(null,null);
@@ -51,8 +51,9 @@ public class SaveManager : MonoBehaviour {
 	/// above 0 adds one win, replays included.
 	/// </summary>
 	public void SaveLevelStats(int level, int percent, int stars, int world = -1) {
-		PlayerPrefs.SetInt(string.Format(LEVEL_STARS, world == -1 ? GetCurrentWorld() : world, level), GetStars(level) < stars ? stars : GetStars(level));
-		PlayerPrefs.SetInt(string.Format(LEVEL_PERCENTS, world == -1 ? GetCurrentWorld() : world, level), GetPercent(level) < percent ? percent : GetPercent(level));
+		if (world == -1) world = GetCurrentWorld();
+		PlayerPrefs.SetInt(string.Format(LEVEL_STARS, world, level), GetStars(level, world) < stars ? stars : GetStars(level, world));
+		PlayerPrefs.SetInt(string.Format(LEVEL_PERCENTS, world, level), GetPercent(level, world) < percent ? percent : GetPercent(level, world));
 		if (stars > 0) {
 			WinGamePlus();
 		}

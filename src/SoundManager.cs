@@ -35,7 +35,7 @@ public class SoundManager : MonoBehaviour {
 	void OnLevelWasLoaded(int level) {
 		// Switches music to the gameplay theme in the "Gameplay" scene and to the main theme
 		// elsewhere.
-		if (Application.loadedLevelName.Equals("Gameplay") && musicSource.clip != gameplayTheme) {
+		if (Application.loadedLevelName.Equals("Gameplay") && musicSource != null && musicSource.clip != gameplayTheme) {
 			PlayMusic(gameplayTheme);
 		} else if (!Application.loadedLevelName.Equals("Gameplay") && musicSource != null && musicSource.clip != mainTheme) {
 			PlayMusic(mainTheme);

@@ -21,6 +21,12 @@ public class GameplayTests : GameTest {
 		Assert.Contains("Analytics: event Game LevelPassed Apple", output);
 		Assert.Contains("I painted Apple to 100%!", MainController.Instance.shareText);
 		Assert.Equal(0, GameObject.Find("managers").GetComponent<AudioSource>().volume);
+		LevelProps[] models = Object.FindObjectsOfType<LevelProps>();
+		Assert.Equal(1.2f, Mathf.Abs(models[0].transform.localPosition.x - models[1].transform.localPosition.x), 3);
+
+		SaveManager.Instance.SaveLevelStats(1, 40, 1, 2);
+		Assert.Equal(1, SaveManager.Instance.GetStars(1, 2));
+		Assert.Equal(40, SaveManager.Instance.GetPercent(1, 2));
 	}
 
 	[Fact]

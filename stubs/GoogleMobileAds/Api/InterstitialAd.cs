@@ -21,6 +21,8 @@ namespace GoogleMobileAds.Api
 
 		public bool IsLoaded() { return loaded; }
 
+		public void Destroy() { loaded = false; AdLoaded = null; AdClosed = null; }
+
 		public void Show()
 		{
 			Debug.Log("Ad: interstitial " + adUnitId + " shown");
