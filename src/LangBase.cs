@@ -37,7 +37,7 @@ public class LangBase : MonoBehaviour {
   		// container each time.
   		FileStream fs = new FileStream(string.Format(savePath, currentLang.ToString()), FileMode.Create);
 		StreamWriter writer = new StreamWriter(fs, Encoding.UTF8);
-  		serializer.Serialize(writer, (object)container);
+  		serializer.Serialize(writer, container);
   		writer.Close();
 		Debug.LogWarning("Serialized");
 	}
@@ -59,9 +59,9 @@ public class LangBase : MonoBehaviour {
 	public void MoveElement(int index, bool down = false)
 	{
 		TextData t = container.all[index];
-		int index2 = down ? 1 : -1;
-		container.all[index] = container.all[index + index2];
-		container.all[index + index2] = t;
+		int offset = down ? 1 : -1;
+		container.all[index] = container.all[index + offset];
+		container.all[index + offset] = t;
 	}
 	
 	public void RemoveElement(int index)
@@ -94,16 +94,15 @@ public class LangBase : MonoBehaviour {
 		{
 			for(int j = 0; j < xml[i].all.Count; j++)
 			{
-				// Despite the name, true means the key was found in the next language.
-				bool notIn = false;
+				bool found = false;
 				for(int k = 0; k < xml[i + 1].all.Count; k++)
 				{
 					if(xml[i].all[j].key == xml[i + 1].all[k].key)
 					{
-						notIn = true;
+						found = true;
 					}
 				}
-				if(!notIn)
+				if(!found)
 				{
 					xml[i + 1].all.Add(new TextData(xml[i].all[j].key, xml[i].all[j].value));
 					Debug.LogWarning("Added " + xml[i].all[j].key + " in " + ((LangCode)(i + 1)));
@@ -117,7 +116,7 @@ public class LangBase : MonoBehaviour {
 			XmlSerializer serializer = new XmlSerializer(typeof(LanguagePackXML));
 			FileStream fs = new FileStream(string.Format(savePath, l.ToString()), FileMode.Create);
 			StreamWriter writer = new StreamWriter(fs, Encoding.UTF8);
-			serializer.Serialize(writer, (object)xml[i]);
+			serializer.Serialize(writer, xml[i]);
 			writer.Close();
 		}
 	}

@@ -29,9 +29,9 @@ public class TextData
 		value = string.Empty;
 	}
 	
-	public TextData(string NAME, string VALUE)
+	public TextData(string key, string value)
 	{
-		key = NAME;
-		value = VALUE;
+		this.key = key;
+		this.value = value;
 	}
 }
