@@ -73,14 +73,14 @@ public class Result : MonoBehaviour {
 	/// Fill is drawn from two half-circle sprites; 0..50 rotates one half, 50..100 adds a second
 	/// half, 100 and above shows the full sprite.
 	/// </summary>
-	void UpdateCircle(float percents) {
-		start_shadow.enabled = percents > 0;
-		c_half2.enabled = percents < 65 && percents > 35;
-		c_back_half2.enabled = percents < 65 && percents > 35;
+	void UpdateCircle(float perc) {
+		start_shadow.enabled = perc > 0;
+		c_half2.enabled = perc < 65 && perc > 35;
+		c_back_half2.enabled = perc < 65 && perc > 35;
 
-		if (percents >= 100) {
+		if (perc >= 100) {
 			c_full.enabled = true;
-		} else if (percents < 100 && percents > 50) {
+		} else if (perc < 100 && perc > 50) {
 			
 			// Past half, marks are pushed to a fixed depth so they draw over the second half
 			// sprite.
@@ -95,7 +95,7 @@ public class Result : MonoBehaviour {
 			c_half_help.enabled = true;
 			
 			// For 75 percent this gives -360 * 25 / 100 = -90 degrees on the helper half.
-			float angle = -360 * (percents - 50) / 100;
+			float angle = -360 * (perc - 50) / 100;
 			
 			c_half.transform.rotation = Quaternion.Euler(0, 0, 0);
 
@@ -105,14 +105,14 @@ public class Result : MonoBehaviour {
 				c_half_help.transform.rotation = Quaternion.Euler(0, 0, angle);
 			}
 
-		} else if (percents <= 50 && percents > 0) {
+		} else if (perc <= 50 && perc > 0) {
 			c_full.enabled = false;
 			c_back_half.enabled = true;
 			c_half_help.enabled = false;
 			
 			c_half.enabled = true;
 			// For 25 percent this gives 180 * 25 / 50 = 90 degrees; at 50 it is 0.
-			float angle = 180 * (50 - percents) / 50;
+			float angle = 180 * (50 - perc) / 50;
 			if (!withTween) {
 				c_half.transform.rotation = Quaternion.Euler(0, 0, angle);
 			} else {
@@ -163,7 +163,7 @@ public class Result : MonoBehaviour {
 				           .Prop("localPosition", new Vector3(-2f * spaceBetweenStars, starY, 0))
 				           .Ease(EaseType.EaseOutBack));
 				HOTween.To(stars[1].transform, 2f, new TweenParms()
-				           .Prop("localPosition", new Vector3(slowSpeed, starY, 0))
+				           .Prop("localPosition", new Vector3(2f * spaceBetweenStars, starY, 0))
 				           .Ease(EaseType.EaseOutBack));
 				
 				HOTween.To(stars[2].transform, 2f, new TweenParms()
@@ -206,26 +206,26 @@ public class Result : MonoBehaviour {
 		yield return new WaitForSeconds(1.2f);
 		
 		// A nonzero score starts at 2; zero skips the loop entirely.
-		float tmpRGB = per > 0 ? 2 : 0;
+		float tmpPercent = per > 0 ? 2 : 0;
 		float speed = normalSpeed;
 		SoundManager.Instance.PlaySound(SoundType.Percent, 0.4f);
 		
 		// Fill may overshoot per by up to one step, so the label can read slightly above it.
-		while (tmpRGB < per) {
+		while (tmpPercent < per) {
 			
 			yield return new WaitForSeconds(Time.deltaTime * 0.4f);
 			
-			tmpRGB += speed;
+			tmpPercent += speed;
 			
-			percentsText.text = (int)tmpRGB + "%";
+			percentsText.text = (int)tmpPercent + "%";
 
-			UpdateCircle(tmpRGB);
-			UpdateColor(tmpRGB);
-			UpdateStars(tmpRGB);
+			UpdateCircle(tmpPercent);
+			UpdateColor(tmpPercent);
+			UpdateStars(tmpPercent);
 
 			// After the first threshold the fill slows to 0.2 per tick so later star thresholds
 			// hit exact integers.
-			speed = tmpRGB >= percents[0] ? slowSpeed : normalSpeed; 
+			speed = tmpPercent >= percents[0] ? slowSpeed : normalSpeed; 
 		}
 
 		SoundManager.Instance.StopSound(SoundType.Percent);
@@ -233,9 +233,9 @@ public class Result : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 
 		// Reaching the first threshold counts as a win.
-		var butonsTransform = per >= percents[0] ? wonButtons : loseButtons;
+		var buttonsTransform = per >= percents[0] ? wonButtons : loseButtons;
 		
-		HOTween.To(butonsTransform, 1f, new TweenParms()
+		HOTween.To(buttonsTransform, 1f, new TweenParms()
 		          .Prop("localPosition", new Vector3(0, -3.7f, 0))
 		          .Ease(EaseType.EaseOutExpo));
 
