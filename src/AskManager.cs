@@ -31,13 +31,13 @@ public class AskManager : MonoBehaviour {
         string platform = "OTHER";
         #endif
 
-        WWW aa = new WWW("http://api.example/game/get18countries.php?platform=" + platform);
-        yield return aa;
+        WWW request = new WWW("http://api.example/game/get18countries.php?platform=" + platform);
+        yield return request;
 
-        Debug.LogWarning(aa.text);
-        Debug.LogWarning(aa.error != null);
+        Debug.LogWarning(request.text);
+        Debug.LogWarning(request.error != null);
 
-        if (aa.text.Equals("true") && aa.error == null)
+        if (request.text.Equals("true") && request.error == null)
         {
             shadow.SetActive(false);
             AdsManager.Instance.RequestInterstitial18();

@@ -18,7 +18,7 @@ public class SaveManager : MonoBehaviour {
 	private const string SOUNDS_STATE = "SoundsOn";
 	private const string RATED = "IsRated";
 	private const string PLAYED = "Played"; 
-	private const string COUNRTY_SENT = "CountrySended";
+	private const string COUNTRY_SENT = "CountrySended";
 	private const string MY_NICKNAME = "MyNickname";
 	private const string CURRENT_LANG = "CurrentLanguage";
 	private const string DISABLE_ASKING = "DisableAsk";
@@ -67,12 +67,12 @@ public class SaveManager : MonoBehaviour {
 	public void OpenToLevel(int toLevel) {
 		PlayerPrefs.DeleteAll();
 		toLevel -= 1;
-		int topen = 0;
+		int opened = 0;
 		for (int k = 1; k <= _base.worlds.Count; k++) {
 			for (int i = 1; i <= _base.worlds[k-1].levels.Count; i++) {
-				if (toLevel > topen) {
+				if (toLevel > opened) {
 					SaveLevelStats(i, 88, 3, k);
-					topen++;
+					opened++;
 				} else {
 					Debug.LogWarning(string.Format("Opened to {0} level of {1} world", i, k));
 					return;
@@ -307,10 +307,10 @@ public class SaveManager : MonoBehaviour {
 	}
 
 	public bool IsCountrySent() {
-		if (PlayerPrefs.HasKey(COUNRTY_SENT)) {
+		if (PlayerPrefs.HasKey(COUNTRY_SENT)) {
 			return true;
 		} else {
-			PlayerPrefs.SetInt(COUNRTY_SENT, 1);
+			PlayerPrefs.SetInt(COUNTRY_SENT, 1);
 			return false;
 		}
 	}
