@@ -47,7 +47,7 @@ public class LeaderboardManager : MonoBehaviour {
 
 	            // The authenticated flag from the callback is not checked, so the report is
 	            // attempted even if sign-in failed.
-	            Social.ReportScore((long)SaveManager.Instance.GetScore(), LEADERBOARD_ANDROID, (success) =>
+	            Social.ReportScore(SaveManager.Instance.GetScore(), LEADERBOARD_ANDROID, (success) =>
 	            {
 	                if (success)
 	                {
@@ -57,7 +57,7 @@ public class LeaderboardManager : MonoBehaviour {
 	            });
 	    });
 		//If auth
-		else Social.ReportScore((long)SaveManager.Instance.GetScore(), LEADERBOARD_ANDROID, (success) =>
+		else Social.ReportScore(SaveManager.Instance.GetScore(), LEADERBOARD_ANDROID, (success) =>
 		{
 			if (success)
 			{

@@ -436,12 +436,11 @@ public class MainController : MonoBehaviour
 
 	public void SetShareText(int percent, string levelName)
 	{
-		string stepenString = string.Empty;
-		string[] stepens = new string[5]{ Lang.ins.Translate("share_lvl_phrase1"),Lang.ins.Translate("share_lvl_phrase2"),
+		string[] phrases = new string[5]{ Lang.ins.Translate("share_lvl_phrase1"),Lang.ins.Translate("share_lvl_phrase2"),
 			Lang.ins.Translate("share_lvl_phrase3"), Lang.ins.Translate("share_lvl_phrase4"), string.Empty };
 		// The empty fifth entry lets the share text sometimes have no phrase.
-		stepenString = stepens[Random.Range(0, stepens.Length)];
-		shareText = string.Format(Lang.ins.Translate("share_lvl_description"), stepenString, percent, Lang.ins.GetName(levelName));
+		string phrase = phrases[Random.Range(0, phrases.Length)];
+		shareText = string.Format(Lang.ins.Translate("share_lvl_description"), phrase, percent, Lang.ins.GetName(levelName));
 	}
 
 	void ShowResult(int percent, int[] ps)
